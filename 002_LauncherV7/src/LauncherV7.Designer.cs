@@ -940,7 +940,9 @@ namespace LauncherV7
 
         private void LauncherV7_Resize(object sender, EventArgs e)
         {
-            if (WindowState == FormWindowState.Minimized)
+            // A form shown again from the tray is left visible: Mono raises Resize while it shows a
+            // minimized form.
+            if (WindowState == FormWindowState.Minimized && !trayIcon.Visible)
             {
                 Hide();
                 trayIcon.Visible = true;
