@@ -80,6 +80,24 @@ namespace MiviTra.Tests
             WriteConfig("config/MiviTra/MiviTra.config", "InstallAppRoot", InstallRoot, "PatchSource", PatchSource);
         }
 
+        /// <summary>
+        /// MiviTra.config and a copy of the example patch source, stubs/patchsource.
+        /// </summary>
+        public void LayOutPatchSource()
+        {
+            WriteMiviTraConfig();
+            Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/patchsource"), PatchSource);
+        }
+
+        /// <summary>
+        /// Copies a folder with its files' modes.
+        /// </summary>
+        public static void Copy(string from, string to)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            Process.Start("cp", "-a \"" + from + "\" \"" + to + "\"").WaitForExit();
+        }
+
         public void WriteState(int productId, string name)
         {
             SingleProductState state = SingleProductState.LoadFromFile(productId, Path.Combine(MiviTra, "state"));
