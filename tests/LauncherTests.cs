@@ -23,8 +23,7 @@ namespace MiviTra.Tests
             if (installed)
             {
                 TestHome.Copy(Path.Combine(home.PatchSource, "Alice"), Path.Combine(home.InstallRoot, "Alice"));
-                SingleProductState state = SingleProductState.LoadFromFile(13, Path.Combine(home.MiviTra, "state"));
-                state.TheProduct = new Hirez.Patcher.Data.Product() { Id = 13, Name = "Alice Quest", Version = "1.2.0" };
+                SingleProductState state = home.WriteState(13, "Alice Quest");
                 state.CommandLineExtras = "-extra";
                 state.Save();
             }
@@ -156,7 +155,8 @@ namespace MiviTra.Tests
                     launcher.Click("cb64Bit");
                     launcher.Click("cbIUseTray");
                 }
-                Assert.True(SavedState(home).Use64 && SavedState(home).MinimizeToTray);
+                SingleProductState saved = SavedState(home);
+                Assert.True(saved.Use64 && saved.MinimizeToTray);
                 using (RunningLauncher launcher = new RunningLauncher(Alice))
                 {
                     Assert.True(launcher.Started());
@@ -229,8 +229,7 @@ namespace MiviTra.Tests
         {
             using (TestHome home = Home(false))
             {
-                home.WriteState(13, "Alice Quest");
-                SingleProductState state = SavedState(home);
+                SingleProductState state = home.WriteState(13, "Alice Quest");
                 state.MinimizeToTray = true;
                 state.TheProduct.Version = "";
                 state.Save();

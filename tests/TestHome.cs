@@ -98,11 +98,15 @@ namespace MiviTra.Tests
             Process.Start("cp", "-a \"" + from + "\" \"" + to + "\"").WaitForExit();
         }
 
-        public void WriteState(int productId, string name)
+        /// <summary>
+        /// Saves the product's state, installed at the example's version.
+        /// </summary>
+        public SingleProductState WriteState(int productId, string name)
         {
             SingleProductState state = SingleProductState.LoadFromFile(productId, Path.Combine(MiviTra, "state"));
-            state.TheProduct = new Product() { Id = productId, Name = name, Version = "1.0" };
+            state.TheProduct = new Product() { Id = productId, Name = name, Version = "1.2.0" };
             state.Save();
+            return state;
         }
 
         public void SetRegistry(string entry, string name, string value)
