@@ -295,7 +295,7 @@ namespace Hirez.Patcher
         /// </summary>
         public void LookForDirectInstalledProduct()
         {
-            if (null != InstallAppRoot && ProductVersion.Length == 0 && Directory.Exists(Path.Combine(InstallAppRoot, ProductEntry.Item2)))
+            if (null != InstallAppRoot && ProductVersion.Length == 0 && Directory.Exists(InstallFolder(State.ProductId)))
             {
                 Log("Found " + ProductName + " installed in " + InstallAppRoot);
                 State.TheProduct.Version = "0";
@@ -440,7 +440,7 @@ namespace Hirez.Patcher
 
         public bool Play()
         {
-            return StartGame(Path.Combine(InstallAppRoot, ProductEntry.Item2), ProductEntry.Item3, Use64, DiscoveryCommandLine, CommandLineExtras, Log);
+            return StartGame(InstallFolder(State.ProductId), ProductEntry.Item3, Use64, DiscoveryCommandLine, CommandLineExtras, Log);
         }
 
         public bool DLCIsInstalled(int productId)

@@ -74,7 +74,7 @@ namespace Hirez.Patcher
         /// </summary>
         public string GetTranslatedLanguageName(string englishName)
         {
-            if (englishName == English || !Languages.Contains(englishName))
+            if (englishName == English || null == Folder || !File.Exists(LanguageFile(englishName)))
             {
                 return englishName;
             }
