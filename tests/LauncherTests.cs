@@ -70,6 +70,15 @@ namespace MiviTra.Tests
         }
 
         [Fact]
+        public void ABadCommandLineEndsTheLauncherAfterOneError()
+        {
+            using (new TestHome())
+            {
+                Assert.Equal(0, TestHome.RunAndPressReturn(TestHome.ProgramPath("LauncherV7.exe"), "game=300", "Error"));
+            }
+        }
+
+        [Fact]
         public void UpdateShowsProgressAndTheButtonPausesAndResumesIt()
         {
             using (TestHome home = Home(false))
@@ -240,6 +249,7 @@ namespace MiviTra.Tests
                     Assert.True(launcher.WaitFor(() => !launcher.Form.Visible));
                     Assert.True(launcher.Engine.IsTrayMode && launcher.Engine.IsUpdating);
                     Assert.True(launcher.WaitFor(() => launcher.Form.IsDisposed));
+                    Assert.False(launcher.Get<NotifyIcon>("trayIcon").Visible);
                     Assert.Equal("1.2.0", SavedState(home).TheProduct.Version);
                 }
             }

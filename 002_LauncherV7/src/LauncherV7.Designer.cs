@@ -443,6 +443,7 @@ namespace LauncherV7
             {
                 ShowError("Bad command line");
                 Application.Exit();
+                return;
             }
 
             if (!SteamBypassMode)
@@ -936,6 +937,7 @@ namespace LauncherV7
 
         private void LauncherV7_FormClosing(object sender, FormClosingEventArgs e)
         {
+            trayIcon.Visible = false;
         }
 
         private void LauncherV7_Resize(object sender, EventArgs e)
