@@ -297,6 +297,35 @@ namespace MiviTra.Tests
             }
         }
 
+        /// <summary>
+        /// The launcher before it, on another thread here, holds the product's mutex and lets it go
+        /// within the launcher's wait.
+        /// </summary>
+        [Fact]
+        public void SteamModeStartsWhenTheLauncherBeforeEndsWithinTheWait()
+        {
+            using (TestHome home = Home(false))
+            using (System.Threading.ManualResetEvent held = new System.Threading.ManualResetEvent(false))
+            {
+                new System.Threading.Thread(() =>
+                {
+                    using (System.Threading.Mutex mutex = new System.Threading.Mutex(true, "LauncherV7_P13"))
+                    {
+                        held.Set();
+                        System.Threading.Thread.Sleep(2000);
+                        mutex.ReleaseMutex();
+                    }
+                }).Start();
+                held.WaitOne();
+                using (RunningLauncher launcher = new RunningLauncher("game=300", "product=13", "steam", "stdir=" + SteamFolder(home)))
+                {
+                    Assert.True(launcher.Started());
+                    Assert.Empty(launcher.Boxes.Texts);
+                    Assert.True(launcher.Get<bool>("WeOwnMutex"));
+                }
+            }
+        }
+
         [Fact]
         public void EngineWarningsAreShownAndAnUnplayableProductKeepsLoading()
         {

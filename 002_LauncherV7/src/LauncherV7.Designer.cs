@@ -410,6 +410,7 @@ namespace LauncherV7
                     Log("wait exception" + e.ToString());
                     BecameOwner = true;
                 }
+                WeOwnMutex = BecameOwner;
                 if (BecameOwner == false)
                 {
                     string productDescription;
@@ -417,7 +418,8 @@ namespace LauncherV7
                         productDescription = Engine.ProductName;
                     else
                         productDescription = this.SteamEngine.ProductName;
-                    ShowError("Error another instance of the[PRODUCT_DESCRIPTION] Launcher is already running");
+                    Text = productDescription;
+                    ShowError("Error another instance of the [PRODUCT_DESCRIPTION] Launcher is already running");
                     Application.Exit();
                 }
             }
@@ -862,7 +864,7 @@ namespace LauncherV7
                 string tMsg;
                 string tCap;
                 MsgBoxTranslation(warn, "Warning", out tMsg, out tCap);
-                MessageBox.Show(tMsg, tCap, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(tMsg, tCap, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
         private void ShowInfo(string info)
@@ -1028,7 +1030,7 @@ namespace LauncherV7
             Engine.MinimizeToTray = cbIUseTray.Checked;
         }
 
-        private void LauncherV7_FormClosed(object sender, FormClosedEventArgs e)
+        private void LauncherV7_FormClosed(object sender, FormClosingEventArgs e)
         {
             bool engineBusy = Engine != null && Engine.IsBusy;
             bool minToTray = Engine != null && Engine.MinimizeToTray;
@@ -1045,7 +1047,10 @@ namespace LauncherV7
                     question = Engine.Translate[question];
                 question = question.Replace("[PRODUCT_DESCRIPTION]", ProductName);
                 if (!AskQuestion(question))
+                {
+                    e.Cancel = true;
                     return;
+                }
             }
 
             if (this.Engine != null)
@@ -1615,7 +1620,7 @@ namespace LauncherV7
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Contoso Skinny Launcher V7";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.LauncherV7_FormClosing);
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.LauncherV7_FormClosed);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.LauncherV7_FormClosed);
             this.Resize += new System.EventHandler(this.LauncherV7_Resize);
             this.pnlOptions.ResumeLayout(false);
             this.pnlOptions.PerformLayout();
