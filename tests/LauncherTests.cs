@@ -228,7 +228,7 @@ namespace MiviTra.Tests
                 Assert.True(launcher.WaitFor(() => !launcher.Form.Visible));
                 Assert.True(launcher.Get<NotifyIcon>("trayIcon").Visible);
 
-                typeof(LauncherV7.LauncherV7).GetMethod("trayIcon_MouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(launcher.Form, new object[] { null, EventArgs.Empty });
+                typeof(LauncherV7.LauncherV7).GetMethod("trayIcon_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(launcher.Form, new object[] { null, EventArgs.Empty });
                 Assert.True(launcher.WaitFor(() => launcher.Form.Visible && launcher.Form.WindowState == FormWindowState.Normal));
             }
         }

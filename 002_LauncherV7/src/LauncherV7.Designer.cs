@@ -953,7 +953,7 @@ namespace LauncherV7
             }
         }
         #region event handlers
-        private void trayIcon_MouseClick(object sender, EventArgs e)
+        private void trayIcon_Click(object sender, EventArgs e)
         {
             Log("UnMinimize from tray clicked");
             Engine.SetShutdownOnCompletion(false);
@@ -962,7 +962,7 @@ namespace LauncherV7
             trayIcon.Visible = false;
             TellEngineWeAreNotMiminized();
         }
-        private void btnPauseResume_Click(object sender, EventArgs e)
+        private void btnPlayPauseResume_Click(object sender, EventArgs e)
         {
             Log("Play_Pause_Resume button pressed");
             if ((Engine.IsPlayable && !Engine.IsPaused) || (SteamBypassMode == true)) // Show Play Button
@@ -1003,7 +1003,7 @@ namespace LauncherV7
             }
         }
 
-        private void cb64Bit_CheckedChanged(object sender, EventArgs e)
+        private void cb64Bit_Click(object sender, EventArgs e)
         {
             Log("64Bit changed");
 
@@ -1020,7 +1020,7 @@ namespace LauncherV7
             Engine.Use64 = cb64Bit.Checked;
         }
 
-        private void cbIUseTray_CheckedChanged(object sender, EventArgs e)
+        private void cbIUseTray_Click(object sender, EventArgs e)
         {
             Log("UseTray Changed");
             CustomCheckBox chk = (CustomCheckBox)sender;
@@ -1030,7 +1030,7 @@ namespace LauncherV7
             Engine.MinimizeToTray = cbIUseTray.Checked;
         }
 
-        private void LauncherV7_FormClosed(object sender, FormClosingEventArgs e)
+        private void LauncherV7_ConfirmClosing(object sender, FormClosingEventArgs e)
         {
             bool engineBusy = Engine != null && Engine.IsBusy;
             bool minToTray = Engine != null && Engine.MinimizeToTray;
@@ -1062,7 +1062,7 @@ namespace LauncherV7
             //Don't want to do anything here because is we Unmiminize on this event it is called twice on maximize
         }
 
-        private void btnDLC_Click(object sender, EventArgs e)
+        private void btnSettings_Click(object sender, EventArgs e)
         {
             Log("Options menu opened");
             ResetAutoLaunch();
@@ -1097,7 +1097,7 @@ namespace LauncherV7
             ddlLanguage.Invalidate();
         }
 
-        private void chkDLC_CheckedChanged(object sender, EventArgs e)
+        private void chkDLC_Click(object sender, EventArgs e)
         {
             Log("DLC changed");
             CustomCheckBox chk = (CustomCheckBox)sender;
@@ -1351,7 +1351,7 @@ namespace LauncherV7
             this.btnPlayPauseResume.TabIndex = 0;
             this.btnPlayPauseResume.Text = "Loading...";
             this.btnPlayPauseResume.UseVisualStyleBackColor = true;
-            this.btnPlayPauseResume.Click += new System.EventHandler(this.btnPauseResume_Click);
+            this.btnPlayPauseResume.Click += new System.EventHandler(this.btnPlayPauseResume_Click);
             // 
             // labLauncherVersion
             // 
@@ -1389,7 +1389,7 @@ namespace LauncherV7
             this.trayIcon.Icon = ((System.Drawing.Icon)(resources.GetObject("trayIcon.Icon")));
             this.trayIcon.Text = "Contoso Launcher";
             this.trayIcon.Visible = true;
-            this.trayIcon.Click += new System.EventHandler(this.trayIcon_MouseClick);
+            this.trayIcon.Click += new System.EventHandler(this.trayIcon_Click);
             this.trayIcon.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.trayIcon_MouseDoubleClick);
             // 
             // btnSettings
@@ -1402,7 +1402,7 @@ namespace LauncherV7
             this.btnSettings.Size = new System.Drawing.Size(13, 13);
             this.btnSettings.TabIndex = 16;
             this.btnSettings.UseVisualStyleBackColor = true;
-            this.btnSettings.Click += new System.EventHandler(this.btnDLC_Click);
+            this.btnSettings.Click += new System.EventHandler(this.btnSettings_Click);
             // 
             // labGameVersion
             // 
@@ -1459,7 +1459,7 @@ namespace LauncherV7
             this.chkDLCThree.Size = new System.Drawing.Size(226, 23);
             this.chkDLCThree.TabIndex = 20;
             this.chkDLCThree.Visible = false;
-            this.chkDLCThree.Click += new System.EventHandler(this.chkDLC_CheckedChanged);
+            this.chkDLCThree.Click += new System.EventHandler(this.chkDLC_Click);
             // 
             // chkDLCTwo
             // 
@@ -1469,7 +1469,7 @@ namespace LauncherV7
             this.chkDLCTwo.Size = new System.Drawing.Size(226, 23);
             this.chkDLCTwo.TabIndex = 19;
             this.chkDLCTwo.Visible = false;
-            this.chkDLCTwo.Click += new System.EventHandler(this.chkDLC_CheckedChanged);
+            this.chkDLCTwo.Click += new System.EventHandler(this.chkDLC_Click);
             // 
             // chkDLCOne
             // 
@@ -1480,7 +1480,7 @@ namespace LauncherV7
             this.chkDLCOne.Size = new System.Drawing.Size(226, 23);
             this.chkDLCOne.TabIndex = 18;
             this.chkDLCOne.Visible = false;
-            this.chkDLCOne.Click += new System.EventHandler(this.chkDLC_CheckedChanged);
+            this.chkDLCOne.Click += new System.EventHandler(this.chkDLC_Click);
             // 
             // btnOptionsClose
             // 
@@ -1513,7 +1513,7 @@ namespace LauncherV7
             this.cbIUseTray.Size = new System.Drawing.Size(226, 23);
             this.cbIUseTray.TabIndex = 7;
             this.cbIUseTray.Text = "Minimize To Tray";
-            this.cbIUseTray.Click += new System.EventHandler(this.cbIUseTray_CheckedChanged);
+            this.cbIUseTray.Click += new System.EventHandler(this.cbIUseTray_Click);
             // 
             // cb64Bit
             // 
@@ -1524,7 +1524,7 @@ namespace LauncherV7
             this.cb64Bit.Size = new System.Drawing.Size(226, 23);
             this.cb64Bit.TabIndex = 6;
             this.cb64Bit.Text = "Use 64-Bit Client";
-            this.cb64Bit.Click += new System.EventHandler(this.cb64Bit_CheckedChanged);
+            this.cb64Bit.Click += new System.EventHandler(this.cb64Bit_Click);
             // 
             // pbBackground
             // 
@@ -1620,7 +1620,7 @@ namespace LauncherV7
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Contoso Skinny Launcher V7";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.LauncherV7_FormClosing);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.LauncherV7_FormClosed);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.LauncherV7_ConfirmClosing);
             this.Resize += new System.EventHandler(this.LauncherV7_Resize);
             this.pnlOptions.ResumeLayout(false);
             this.pnlOptions.PerformLayout();
