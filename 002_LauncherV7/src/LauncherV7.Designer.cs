@@ -45,7 +45,7 @@ namespace LauncherV7
         bool WeOwnMutex;
 
         //Print traces and shutdown normally
-        bool InitilizationFinished;
+        bool InitializationFinished;
 
         //Make sure we don't already have completed Discovery
         bool CompletedDiscovery;
@@ -468,7 +468,7 @@ namespace LauncherV7
             TimerForEngine.Tick += new System.EventHandler(this.TimerForEngine_Tick);
             TimerForEngine.Enabled = true;
             trayIcon.Visible = false;
-            this.InitilizationFinished = true;
+            this.InitializationFinished = true;
         }
 
 
@@ -494,7 +494,7 @@ namespace LauncherV7
             if (!Engine.OneTimeCompatibleMachineChecks() && ShowEngineErrorIfAvailable())
                 Application.Exit();
 
-            TellEngineWeAreNotMiminized();
+            TellEngineWeAreNotMinimized();
             Engine.LookForDirectInstalledProduct();
 
             Engine.AsyncConnectToServer();
@@ -607,7 +607,7 @@ namespace LauncherV7
             this.cbIUseTray.Checked = Engine.MinimizeToTray;
             tbCommandLine.Text = this.SteamEngine.CommandLineExtras;
 
-            TellEngineWeAreNotMiminized();
+            TellEngineWeAreNotMinimized();
 
             Engine.AsyncConnectToServer();
 
@@ -819,7 +819,7 @@ namespace LauncherV7
             }
         }
 
-        private bool IsMimimized
+        private bool IsMinimized
         {
             get { return this.WindowState == FormWindowState.Minimized; }
         }
@@ -849,7 +849,7 @@ namespace LauncherV7
 
         private void ShowError(string err)
         {
-            if (!IsMimimized)
+            if (!IsMinimized)
             {
                 string tMsg;
                 string tCap;
@@ -859,7 +859,7 @@ namespace LauncherV7
         }
         private void ShowWarning(string warn)
         {
-            if (!IsMimimized)
+            if (!IsMinimized)
             {
                 string tMsg;
                 string tCap;
@@ -869,7 +869,7 @@ namespace LauncherV7
         }
         private void ShowInfo(string info)
         {
-            if (!IsMimimized)
+            if (!IsMinimized)
             {
                 string tMsg;
                 string tCap;
@@ -877,7 +877,7 @@ namespace LauncherV7
                 MessageBox.Show(tMsg, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
-        private void TellEngineWeAreNotMiminized()
+        private void TellEngineWeAreNotMinimized()
         {
             if (Engine != null)
                 Engine.UILaunched();
@@ -886,7 +886,7 @@ namespace LauncherV7
 
         private bool AskQuestion(string question)
         {
-            if (IsMimimized)
+            if (IsMinimized)
                 return false;
 
             return MessageBox.Show(question, ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes;
@@ -960,7 +960,7 @@ namespace LauncherV7
             Show();
             WindowState = FormWindowState.Normal;
             trayIcon.Visible = false;
-            TellEngineWeAreNotMiminized();
+            TellEngineWeAreNotMinimized();
         }
         private void btnPlayPauseResume_Click(object sender, EventArgs e)
         {
