@@ -289,10 +289,10 @@ namespace FakeDiagTool
                 try
                 {
                     // Item2 of the product entry is the product's folder below the install root.
-                    string Path = InstalledAppRoot + "/" + Hirez.Patcher.PatcherEngine.WellKnownProducts[productId].Item2;
-                    if(Directory.Exists(Path))
+                    string ProductFolder = InstalledAppRoot + "/" + Hirez.Patcher.PatcherEngine.WellKnownProducts[productId].Item2;
+                    if(Directory.Exists(ProductFolder))
                     {
-                        Directory.Delete(Path, true);
+                        Directory.Delete(ProductFolder, true);
                     }
                 }
                 catch (Exception ex)
@@ -396,8 +396,8 @@ namespace FakeDiagTool
                         const string QUOTE = "\"";
                         if (CompleteUninstallCommand.StartsWith(QUOTE))
                         {
-                            int IndexOfSpace = CompleteUninstallCommand.IndexOf(QUOTE + " ") + 2;
-                            SetupInfo.FileName = CompleteUninstallCommand.Substring(0, IndexOfSpace - 1);
+                            int IndexOfArguments = CompleteUninstallCommand.IndexOf(QUOTE + " ") + 2;
+                            SetupInfo.FileName = CompleteUninstallCommand.Substring(0, IndexOfArguments - 1);
 
                             if(SetupInfo.FileName.StartsWith(QUOTE))
                             {
@@ -410,7 +410,7 @@ namespace FakeDiagTool
                             }
 
 
-                            SetupInfo.Arguments = CompleteUninstallCommand.Substring(IndexOfSpace, CompleteUninstallCommand.Length - IndexOfSpace);
+                            SetupInfo.Arguments = CompleteUninstallCommand.Substring(IndexOfArguments, CompleteUninstallCommand.Length - IndexOfArguments);
                         }
                         Logger.LogInfo(MODULE, "Complete uninstall file=" + SetupInfo.FileName);
                         Logger.LogInfo(MODULE, "Complete uninstall args=" + SetupInfo.Arguments);
@@ -432,9 +432,9 @@ namespace FakeDiagTool
                 if (null == CompleteUninstallCommand)
                 {
                     //Let the users manually uninstall
-                    ProcessStartInfo IclInfo = new ProcessStartInfo();
-                    IclInfo.FileName = "appwiz.cpl";
-                    Process.Start(IclInfo);
+                    ProcessStartInfo ProgramsListInfo = new ProcessStartInfo();
+                    ProgramsListInfo.FileName = "appwiz.cpl";
+                    Process.Start(ProgramsListInfo);
                 }
             }
             else
