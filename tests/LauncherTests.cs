@@ -248,6 +248,9 @@ namespace MiviTra.Tests
                     launcher.Get<Button>("btnClose").PerformClick();
                     Assert.True(launcher.WaitFor(() => !launcher.Form.Visible));
                     Assert.True(launcher.Engine.IsTrayMode && launcher.Engine.IsUpdating);
+                    // A close that cannot ask while the launcher is in the tray keeps it there.
+                    launcher.Form.Close();
+                    Assert.True(launcher.Get<NotifyIcon>("trayIcon").Visible);
                     Assert.True(launcher.WaitFor(() => launcher.Form.IsDisposed));
                     Assert.False(launcher.Get<NotifyIcon>("trayIcon").Visible);
                     Assert.Equal("1.2.0", SavedState(home).TheProduct.Version);

@@ -939,7 +939,6 @@ namespace LauncherV7
 
         private void LauncherV7_FormClosing(object sender, FormClosingEventArgs e)
         {
-            trayIcon.Visible = false;
         }
 
         private void LauncherV7_Resize(object sender, EventArgs e)
@@ -1053,6 +1052,7 @@ namespace LauncherV7
                 }
             }
 
+            trayIcon.Visible = false;
             if (this.Engine != null)
                 Log("UI Closed");
         }
